@@ -1,0 +1,62 @@
+using UnityEngine;
+
+using System;
+
+public class Time : MonoBehaviour {
+	public static Time data;
+
+	void Awake () {
+		if(data == null) {
+			data = this;
+		}
+	}
+
+	/// <summary>
+	/// Builds a mixed-radix stamp from the year down to hundredths of a second. Each field is read
+	/// from a separate Now call.
+	/// </summary>
+	public int DateTime () {
+		int hiduke;
+		hiduke = System.DateTime.Now.Year;
+		hiduke = hiduke * 365 + System.DateTime.Now.Month;
+		hiduke = hiduke * 31 + System.DateTime.Now.Day;
+		hiduke = hiduke * 24 + System.DateTime.Now.Hour;
+		hiduke = hiduke * 60 + System.DateTime.Now.Minute;
+		hiduke = hiduke * 60 + System.DateTime.Now.Second;
+		hiduke = hiduke * 100 + Mathf.FloorToInt ((System.DateTime.Now.Millisecond/10)) % 100;
+		return hiduke;
+	}
+
+	// 0: 日曜日
+	// 1: 月曜日
+	// 2: 火曜日
+	// 3: 水曜日
+	// 4: 木曜日
+	// 5: 金曜日
+	// 6: 土曜日
+	public int WeekTime () {
+		// The "d" format gives the numeric enum value, from 0 for Sunday to 6 for Saturday.
+		return int.Parse (System.DateTime.Now.DayOfWeek.ToString("d"));
+	}
+
+	/// <summary>
+	/// Minutes since midnight, from 0 to 1439. For example, 13:05 gives 785.
+	/// </summary>
+	public int HourTime () {
+		int hiduke;
+		hiduke = System.DateTime.Now.Hour;
+		hiduke = hiduke * 60 + System.DateTime.Now.Minute;
+		return hiduke;
+	}
+
+	/// <summary>
+	/// Changes only when the date changes, so equal values mean the same day.
+	/// </summary>
+	public int DayTime () {
+		int hiduke;
+		hiduke = System.DateTime.Now.Year;
+		hiduke = hiduke * 365 + System.DateTime.Now.Month;
+		hiduke = hiduke * 31 + System.DateTime.Now.Day;
+		return hiduke;
+	}
+}

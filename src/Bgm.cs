@@ -111,6 +111,7 @@ public class Bgm : MonoBehaviour
 				GameObject obj = (GameObject)BGMData[play_num];
 				obj.GetComponent<AudioSource>().Stop();
 				play_num = -1;
+				fade_sound = 0;
 			}
 		} else {
 			Play (num);

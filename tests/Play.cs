@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +23,19 @@ public abstract class Play : IDisposable
 	protected static GameObject Find(string name, int n = 0) { return Host.Find(name, n); }
 	protected static bool Drawn(string name, int n = 0) { return Find(name, n).GetComponent<Renderer>().enabled; }
 	protected static string Text(string name) { return Find(name).GetComponent<TextMesh>().text; }
-	protected static T Of<T>() where T : Component { return Find(typeof(T) == typeof(Save) || typeof(T) == typeof(GameSystem) ? "GameSystem" : typeof(T).Name).GetComponent<T>(); }
 	protected static bool Playing(string sound) { return Find(sound).GetComponent<AudioSource>().isPlaying; }
+	protected static string Mode() { return (string)typeof(GameSystem).GetField("mode", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find("GameSystem").GetComponent<GameSystem>()); }
+
+	/// <summary>Taps the list entry of that row, while the list starts at its first page.</summary>
+	protected static void Pick(int row) { Host.Tap("CharaIconPfab(Clone)", row + 2); }
+	protected static GameObject Icon(int row) { return Find("CharaIconPfab(Clone)", row + 2); }
+
+	/// <summary>From the title screen to the quest list of the first map.</summary>
+	protected static void ToQuests()
+	{
+		Host.Tap("BtnAction");
+		Host.Wait(30);
+		Host.Tap("BtnAction");
+		Host.Wait(30);
+	}
 }

@@ -1,0 +1,77 @@
+using UnityEngine;
+using Xunit;
+
+public class QuestTests : Play
+{
+	[Fact]
+	public void PickAQuestSeeItsGirlAndStartIt()
+	{
+		ToQuests();
+		Assert.Equal("quest", Mode());
+		Assert.False(Icon(1).transform.Find("Chara").GetComponent<Renderer>().enabled);
+		Pick(0);
+		Host.Wait(30);
+		Assert.True(Drawn("Chara2D"));
+		Assert.True(Drawn("HeartMeter"));
+		Assert.True(Drawn("text3"));
+		Host.Tap("BtnAction");
+		Assert.Equal("battle", Mode());
+	}
+
+	[Fact]
+	public void BattleProgressIsTheShareOfItsEnemiesCaught()
+	{
+		Save.data.monster_data[1 * 2] = 1;
+		ToQuests();
+		Assert.Equal(50, (int)Save.data.quest_data[0 * 2 + 1]);
+	}
+
+	[Fact]
+	public void EachKindStartsByItsRule()
+	{
+		for (int quest = 2; quest <= 5; quest++) Save.data.quest_data[quest * 2] = 1;
+		ToQuests();
+		Pick(5);
+		Host.Wait(1);
+		Host.Tap("BtnAction");
+		Assert.Equal("quest", Mode());
+		Save.data.item_data[0] = 1;
+		Host.Wait(1);
+		Host.Tap("BtnAction");
+		Assert.Equal("battle", Mode());
+	}
+
+	[Fact]
+	public void AffectionNeedsATenthOfTheHeart()
+	{
+		Save.data.quest_data[3 * 2] = 1;
+		Save.data.girls_data[0] = 19;
+		ToQuests();
+		Pick(3);
+		Host.Wait(1);
+		Host.Tap("BtnAction");
+		Assert.Equal("quest", Mode());
+		Save.data.girls_data[0] = 20;
+		Host.Wait(1);
+		Host.Tap("BtnAction");
+		Assert.Equal("touch", Mode());
+	}
+
+	[Fact]
+	public void StoryAndShopStartByTheirKind()
+	{
+		Save.data.quest_data[2 * 2] = 1;
+		Save.data.quest_data[4 * 2] = 1;
+		ToQuests();
+		Pick(4);
+		Host.Wait(1);
+		Host.Tap("BtnAction");
+		Assert.Equal("shop", Mode());
+		Host.Tap("BtnBack");
+		Host.Wait(30);
+		Pick(2);
+		Host.Wait(1);
+		Host.Tap("BtnAction");
+		Assert.Equal("story", Mode());
+	}
+}

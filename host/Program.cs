@@ -58,9 +58,9 @@ public static class Host
 	}
 
 	/// <summary>Presses on the object, moves the pointer dx to the right over ten frames and releases.</summary>
-	public static void Drag(string name, float dx)
+	public static void Drag(string name, float dx, int n = 0)
 	{
-		Vector3 p = Find(name).transform.position;
+		Vector3 p = Find(name, n).transform.position;
 		Input.SetTouch(p, true);
 		Wait(1);
 		for (int i = 1; i <= 10; i++) {
@@ -107,12 +107,12 @@ public static class Host
 		if (w.Length == 0) return true;
 		switch (w[0]) {
 		case "tap": Tap(w[1], w.Length > 2 ? int.Parse(w[2]) : 0); break;
-		case "drag": Drag(w[1], float.Parse(w[2])); break;
+		case "drag": Drag(w[1], float.Parse(w[2]), w.Length > 3 ? int.Parse(w[3]) : 0); break;
 		case "key": Key(Enum.Parse<KeyCode>(w[1])); break;
 		case "wait": Wait(int.Parse(w[1])); break;
 		case "show": Console.Write(Show()); break;
 		case "quit": return false;
-		default: Console.WriteLine("commands: tap NAME [N], drag NAME DX, key NAME, wait N, show, quit"); break;
+		default: Console.WriteLine("commands: tap NAME [N], drag NAME DX [N], key NAME, wait N, show, quit"); break;
 		}
 		return !Engine.QuitRequested;
 	}

@@ -1199,9 +1199,9 @@ public class UI : MonoBehaviour {
 		if(end_flag){
 			pos = SlideBase.transform.localPosition;
 			if(Mathf.Abs(drug_x_pre - drug_x_pre5)>click_renge){
-				// A fast release gives a fixed flick of 1 unit per frame against the drag
+				// A fast release gives a fixed flick of 1 unit per frame in the drag
 				// direction, which then decays by 7% per frame.
-				flick_speed = (drug_x_pre - drug_x_pre5>0)?-1:1;
+				flick_speed = (drug_x_pre - drug_x_pre5>0)?1:-1;
 			}
 			click_first=true;
 		}

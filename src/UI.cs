@@ -1463,6 +1463,7 @@ public class UI : MonoBehaviour {
 
 	public void TargetReset(){
 		target_id = -1;
+		shop_target_id = -1;
 	}
 
 	private void TargetChange(){

@@ -119,6 +119,8 @@ public class BattleTests : Play
 		ToBattle(1);
 		Host.Wait(2);
 		Assert.True(Drawn("RunawayTime"));
+		Host.Wait(40);
+		Assert.True(Playing("BgmBattle"));
 		Save.data.battle_time_keep -= 2100;
 		Host.Wait(1);
 		Assert.True(Drawn("RUNAWAY"));

@@ -105,6 +105,7 @@ public class StoryShopTouchTests : Play
 		Assert.Equal(0, Save.data.enemy_money);
 		Host.Wait(60);
 		Assert.Equal(100 * 41, Save.data.money);
+		Assert.True(Playing("BgmLove"));
 		Host.Tap("BtnBack");
 		Assert.Equal("quest", Mode());
 		Assert.Equal(Time.data.DayTime(), (int)Save.data.girls_data[1]);

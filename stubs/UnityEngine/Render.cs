@@ -75,7 +75,6 @@ namespace UnityEngine
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		string clip;
 		float played;
-		public string clipPlaying { get { return isPlaying ? clip : null; } }
 		public bool isPlaying { get { return clip != null && played < Length; } }
 		public AnimationState this[string name] {
 			get {
@@ -83,6 +82,7 @@ namespace UnityEngine
 				return s;
 			}
 		}
+		public bool IsPlaying(string name) { return isPlaying && clip == name; }
 		public bool Play(string name) { clip = name; played = 0; return true; }
 		public void Stop() { clip = null; }
 		internal void EndOfFrame() { if (isPlaying) played += this[clip].speed; }

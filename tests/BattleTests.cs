@@ -16,20 +16,11 @@ public class BattleTests : Play
 		return goal;
 	}
 
-	static void ToBattle(int quest)
-	{
-		ToQuests();
-		Pick(quest);
-		Host.Wait(1);
-		Host.Tap("BtnAction");
-	}
-
 	[Fact]
 	public void WinTheFirstQuest()
 	{
-		ToBattle(0);
+		StartQuest(0, 0);
 		Assert.Equal("battle", Mode());
-		Host.Wait(1);
 		Assert.True(Drawn("START"));
 		Host.Wait(40);
 		Assert.True(Playing("BgmBoss"));
@@ -51,7 +42,7 @@ public class BattleTests : Play
 	public void PickTheFighterFromTheListThatDragsAndFlicksOn()
 	{
 		Save.data.monster_data[4 * 2] = 3;
-		ToBattle(0);
+		StartQuest(0, 0);
 		Host.Wait(2);
 		Pick(5);
 		Host.Wait(1);
@@ -68,7 +59,7 @@ public class BattleTests : Play
 	[Fact]
 	public void HitsBreakByTheElementRate()
 	{
-		ToBattle(0);
+		StartQuest(0, 0);
 		Host.Wait(1);
 		UI ui = Find("UI").GetComponent<UI>();
 		Field field = Find("Field").GetComponent<Field>();
@@ -87,7 +78,7 @@ public class BattleTests : Play
 	[Fact]
 	public void LevelsRiseUpToTheElementLevel()
 	{
-		ToBattle(0);
+		StartQuest(0, 0);
 		Host.Wait(1);
 		UI ui = Find("UI").GetComponent<UI>();
 		Save.data.battle_exp = 100000;
@@ -104,7 +95,7 @@ public class BattleTests : Play
 		Save.data.monster_data[5 * 2] = 16;
 		Save.data.monster_data[1 * 2] = 1;
 		Save.data.monster_data[3 * 2] = 1;
-		ToBattle(0);
+		StartQuest(0, 0);
 		Host.Wait(1);
 		Assert.Equal(105, Save.data.bornus_LUK);
 		Fight();
@@ -115,8 +106,7 @@ public class BattleTests : Play
 	[Fact]
 	public void TimeRunningOutRunsAway()
 	{
-		Save.data.quest_data[1 * 2] = 1;
-		ToBattle(1);
+		StartQuest(1, 1);
 		Host.Wait(2);
 		Assert.True(Drawn("RunawayTime"));
 		Host.Wait(40);
@@ -132,7 +122,7 @@ public class BattleTests : Play
 	[Fact]
 	public void PauseDialogLeavesOrResumes()
 	{
-		ToBattle(0);
+		StartQuest(0, 0);
 		Host.Wait(2);
 		Host.Tap("BtnBack");
 		Assert.True(Drawn("BtnOk"));
@@ -147,7 +137,7 @@ public class BattleTests : Play
 	[Fact]
 	public void BonusPanelAndHelpTip()
 	{
-		ToBattle(0);
+		StartQuest(0, 0);
 		Host.Wait(2);
 		Assert.True(Drawn("Help"));
 		Host.Tap("Help");

@@ -30,6 +30,17 @@ public abstract class Play : IDisposable
 	protected static void Pick(int row) { Host.Tap("CharaIconPfab(Clone)", row + 2); }
 	protected static GameObject Icon(int row) { return Find("CharaIconPfab(Clone)", row + 2); }
 
+	/// <summary>Opens the quest, then starts it from its row in the first map's quest list.</summary>
+	protected static void StartQuest(int quest, int row)
+	{
+		Save.data.quest_data[quest * 2] = 1;
+		ToQuests();
+		Pick(row);
+		Host.Wait(1);
+		Host.Tap("BtnAction");
+		Host.Wait(1);
+	}
+
 	/// <summary>From the title screen to the quest list of the first map.</summary>
 	protected static void ToQuests()
 	{

@@ -26,12 +26,7 @@ public class SoundTests : Play
 	[Fact]
 	public void EventsDipTheMusicAndTheirEndRaisesIt()
 	{
-		Save.data.quest_data[2 * 2] = 1;
-		ToQuests();
-		Host.Wait(40);
-		Pick(2);
-		Host.Wait(1);
-		Host.Tap("BtnAction");
+		StartQuest(2, 2);
 		Host.Wait(200);
 		Assert.Equal(0.2f, Volume("BgmMap"), 2);
 		Host.Tap("BtnBack");

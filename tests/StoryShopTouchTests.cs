@@ -5,21 +5,10 @@ public class StoryShopTouchTests : Play
 {
 	static Vector2 Frame(string name) { return Find(name).GetComponent<Renderer>().material.GetTextureOffset("_MainTex"); }
 
-	/// <summary>Opens the quest and starts it from its row in the first map's list.</summary>
-	static void Start(int quest, int row)
-	{
-		Save.data.quest_data[quest * 2] = 1;
-		ToQuests();
-		Pick(row);
-		Host.Wait(1);
-		Host.Tap("BtnAction");
-		Host.Wait(1);
-	}
-
 	[Fact]
 	public void StoryPagesThenTheSpecialOpeningAndBackToTheMap()
 	{
-		Start(2, 2);
+		StartQuest(2, 2);
 		Assert.Equal("story", Mode());
 		Assert.True(Drawn("StoryText"));
 		Vector2 first = Frame("StoryText");
@@ -41,7 +30,7 @@ public class StoryShopTouchTests : Play
 	[Fact]
 	public void StoriesSixtyOneAndOneThirtyThreeChangeTheOutfit()
 	{
-		Start(61, 6);
+		StartQuest(61, 6);
 		Host.Tap("BtnAction");
 		Assert.Equal(1, Save.data.battle_cloth);
 		Host.Wait(1);
@@ -60,7 +49,7 @@ public class StoryShopTouchTests : Play
 	[Fact]
 	public void BuyWhenTheMoneyIsEnough()
 	{
-		Start(4, 4);
+		StartQuest(4, 4);
 		Assert.Equal("shop", Mode());
 		Assert.False(Icon(1).transform.Find("Chara").GetComponent<Renderer>().enabled);
 		Assert.Equal("100", Icon(0).transform.Find("Price").GetComponent<TextMesh>().text);
@@ -93,7 +82,7 @@ public class StoryShopTouchTests : Play
 	public void AffectionPaysOutHerCoinsAndStoresTheDay()
 	{
 		Save.data.girls_data[0] = 40;
-		Start(3, 3);
+		StartQuest(3, 3);
 		Assert.Equal("touch", Mode());
 		Assert.Equal(100 * 41, Save.data.enemy_money);
 		Host.Tap("BtnAction");
@@ -116,7 +105,7 @@ public class StoryShopTouchTests : Play
 	public void AGirlAtFullHeartJoinsTheParty()
 	{
 		Save.data.girls_data[0] = 200;
-		Start(3, 3);
+		StartQuest(3, 3);
 		Assert.Equal(1, (int)Save.data.monster_data[42 * 2]);
 		Assert.True(Drawn("BtnOk"));
 		Host.Tap("BtnOk");

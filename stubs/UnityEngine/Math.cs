@@ -22,13 +22,12 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public override string ToString() { return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ", " + z.ToString("0.##") + ")"; }
 	}
 
 	public struct Color
 	{
-		public float r, g, b, a;
-		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1; }
+		public float r, g, b;
+		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; }
 		public override string ToString() { return "(" + r.ToString("0.##") + ", " + g.ToString("0.##") + ", " + b.ToString("0.##") + ")"; }
 	}
 

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name;
-		internal virtual bool destroyed { get; set; }
+		internal virtual bool destroyed { get { return false; } }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -23,8 +23,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (original is GameObject go) return Engine.Copy(go);
-			Object copy = (Object)original.MemberwiseClone();
-			return copy;
+			return (Object)original.MemberwiseClone();
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 	}
@@ -33,10 +32,9 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool prefab;
-		bool dead;
-		internal override bool destroyed { get { return dead; } set { dead = value; } }
+		internal bool dead;
+		internal override bool destroyed { get { return dead; } }
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject(string name)
 		{
@@ -71,7 +69,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
-		internal override bool destroyed { get { return gameObject.destroyed; } set { } }
+		internal override bool destroyed { get { return gameObject.destroyed; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 
@@ -165,7 +163,6 @@ namespace UnityEngine
 		public static Action SceneBuilder;
 		internal static bool reload;
 		public static bool QuitRequested;
-		public static int FrameCount;
 
 		internal static GameObject Root(GameObject go)
 		{
@@ -213,7 +210,7 @@ namespace UnityEngine
 		/// <summary>Ends the scene and builds it again.</summary>
 		public static void LoadScene()
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects) go.dead = true;
 			objects.Clear();
 			awoken.Clear();
 			reload = false;
@@ -283,7 +280,6 @@ namespace UnityEngine
 					else if (c is Animation anim) anim.EndOfFrame();
 					else if (c is AudioSource au) au.EndOfFrame();
 			Input.EndFrame();
-			FrameCount++;
 			if (reload) LoadScene();
 		}
 	}

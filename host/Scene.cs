@@ -67,8 +67,9 @@ public static class Scene
 		save.zokusei_num = 8; save.evo_lv = 10; save.heart_max = 200;
 
 		GameObject bgm = Make("BGM", null, 0, 0, 0, typeof(Bgm));
-		Many(bgm, "BgmTittle BgmBattle BgmBoss BgmShop BgmLove BgmStory BgmMap", typeof(AudioSource));
-		foreach (AudioSource a in new[] { "BgmTittle", "BgmBattle", "BgmBoss", "BgmShop", "BgmLove", "BgmStory", "BgmMap" }.Select(n => named[n].GetComponent<AudioSource>())) a.loop = true;
+		const string tracks = "BgmTittle BgmBattle BgmBoss BgmShop BgmLove BgmStory BgmMap";
+		Many(bgm, tracks, typeof(AudioSource));
+		foreach (string n in tracks.Split(' ')) named[n].GetComponent<AudioSource>().loop = true;
 		GameObject se = Make("SE", null, 0, 0, 0, typeof(SE));
 		Many(se, "SEcoin SEdamage SEmiss SEaction SEback SEselect SElvup SEget SEheart", typeof(AudioSource));
 
@@ -132,11 +133,9 @@ public static class Scene
 		Make("HeartTarget", field, -20, 50, -20);
 		Make("BallTarget", field, -10, 60, -20);
 		GameObject fukidashi = Make("Fukidashi", field, 3, 40, 10, typeof(Fukidashi));
-		Make("text", fukidashi, 0, 0, -1, R, T);
-		Make("base_tex", fukidashi, 0, 0, 0, R);
+		Hide(Make("text", fukidashi, 0, 0, -1, R, T));
+		Hide(Make("base_tex", fukidashi, 0, 0, 0, R));
 		foreach (string n in "PlayerBreak PoseBack2 Bornus BornusBack MonsterStory1 MonsterStory2 MonsterStory3 BornusATK BornusSPD BornusLUK BornusGET BornusATK_num BornusSPD_num BornusLUK_num BornusGET_num".Split(' ')) Hide(named[n]);
-		Hide(fukidashi.transform.Find("text").gameObject);
-		Hide(fukidashi.transform.Find("base_tex").gameObject);
 
 		// Prefabs: templates outside the scene that Instantiate copies.
 		Engine.MakePrefab(Icon("CharaIconPfab", null, 0, 0, 0));

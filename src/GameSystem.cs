@@ -906,6 +906,9 @@ public class GameSystem : MonoBehaviour {
 				//お金が減るモードの処理
 				if(Save.data.enemy_money > 0){
 					Field.GetComponent<Field>().GetCoin(touch_getcoin,0);
+					Field.GetComponent<Field>().GetCoin(touch_getcoin,1);
+					Field.GetComponent<Field>().GetCoin(touch_getcoin,3);
+					Field.GetComponent<Field>().GetCoin(touch_getcoin,5);
 					player_add = true;
 				}else{
 					UI.GetComponent<UI>().LoveTextView(1);

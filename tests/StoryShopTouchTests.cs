@@ -86,8 +86,8 @@ public class StoryShopTouchTests : Play
 		Assert.Equal("touch", Mode());
 		Assert.Equal(100 * 41, Save.data.enemy_money);
 		Host.Tap("BtnAction");
-		Assert.Equal(100 * 41 - 410, Save.data.enemy_money);
-		for (int i = 0; i < 9; i++) {
+		Assert.Equal(100 * 41 - 4 * 410, Save.data.enemy_money);
+		for (int i = 0; i < 2; i++) {
 			Host.Wait(1);
 			Host.Tap("BtnAction");
 		}

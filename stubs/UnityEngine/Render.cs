@@ -54,7 +54,9 @@ namespace UnityEngine
 	{
 		/// <summary>Frames that a sound which does not loop plays.</summary>
 		public const int Length = 30;
-		public float volume = 1;
+		float level = 1;
+		/// <summary>Kept between 0 and 1, as the engine keeps it.</summary>
+		public float volume { get { return level; } set { level = Math.Clamp(value, 0f, 1f); } }
 		public bool loop;
 		int left;
 		public bool isPlaying { get; private set; }

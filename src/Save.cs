@@ -214,10 +214,10 @@ public class Save : MonoBehaviour {
 	}
 
 	void FileDelete(string name){
-		// Paths are persistentDataPath joined directly with the name, exactly as save and load
+		// Paths are the name inside persistentDataPath (Path.Combine), exactly as save and load
 		// build them. All three must keep matching.
-		if (File.Exists(Application.persistentDataPath + name)){
-			File.Delete(Application.persistentDataPath + name);
+		if (File.Exists(Path.Combine(Application.persistentDataPath, name))){
+			File.Delete(Path.Combine(Application.persistentDataPath, name));
 		}
 	}
 
@@ -277,7 +277,7 @@ public class Save : MonoBehaviour {
 		PlayerDataVer = (PlayerDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Application.persistentDataPath + "PlayerData" + PlayerDataVer.ToString() + ".dat");
+		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"));
 
 		PlayerData data = new PlayerData();
 		data.money = this.money;
@@ -300,7 +300,7 @@ public class Save : MonoBehaviour {
 	/// </summary>
 	public void SaveSystemData(){
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Application.persistentDataPath + "SystemData.dat");
+		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "SystemData.dat"));
 
 		SystemData data = new SystemData();
 		data.sound_on = this.sound_on;
@@ -339,7 +339,7 @@ public class Save : MonoBehaviour {
 		MonsterDataVer = (MonsterDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Application.persistentDataPath + "MonsterData" + MonsterDataVer.ToString() + ".dat");
+		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,monster_data);
 		file.Close();
@@ -368,7 +368,7 @@ public class Save : MonoBehaviour {
 		GirlsDataVer = (GirlsDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Application.persistentDataPath + "GirlsData" + GirlsDataVer.ToString() + ".dat");
+		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,girls_data);
 		file.Close();
@@ -398,7 +398,7 @@ public class Save : MonoBehaviour {
 		QuestDataVer = (QuestDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Application.persistentDataPath + "QuestData" + QuestDataVer.ToString() + ".dat");
+		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,quest_data);
 		file.Close();
@@ -421,7 +421,7 @@ public class Save : MonoBehaviour {
 		ItemDataVer = (ItemDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Application.persistentDataPath + "ItemData" + ItemDataVer.ToString() + ".dat");
+		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,item_data);
 		file.Close();
@@ -438,11 +438,11 @@ public class Save : MonoBehaviour {
 		//データがあるかどうか、バージョンは何か、データを取得する
 		
 		//システムのロード---------
-		if (File.Exists(Application.persistentDataPath + "SystemData.dat")){
+		if (File.Exists(Path.Combine(Application.persistentDataPath, "SystemData.dat"))){
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Application.persistentDataPath + "SystemData.dat", FileMode.Open);
+			FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "SystemData.dat"), FileMode.Open);
 
 			SystemData data = (SystemData)bf.Deserialize(file);
 			file.Close();
@@ -464,11 +464,11 @@ public class Save : MonoBehaviour {
 		}
 		//--
 		//プレイヤーのロード---------
-		if (File.Exists (Application.persistentDataPath + "PlayerData" + PlayerDataVer.ToString() + ".dat")) {
+		if (File.Exists (Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"))) {
 
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "PlayerData" + PlayerDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"), FileMode.Open);
 			PlayerData data = (PlayerData)bf.Deserialize(file);
 			file.Close();
 			
@@ -481,14 +481,14 @@ public class Save : MonoBehaviour {
 			DefultPlayerData();
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Application.persistentDataPath + "PlayerData" + ((PlayerDataVer + 1) % 2).ToString() + ".dat")){
+		else if(File.Exists (Path.Combine(Application.persistentDataPath, "PlayerData" + ((PlayerDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			// Adopts the other index so the next save flips away from the file just read.
 			PlayerDataVer = (PlayerDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "PlayerData" + PlayerDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"), FileMode.Open);
 			PlayerData data = (PlayerData)bf.Deserialize(file);
 			file.Close();
 			
@@ -503,11 +503,11 @@ public class Save : MonoBehaviour {
 		}
 
 		//図鑑のロード---------
-		if (File.Exists (Application.persistentDataPath + "MonsterData" + MonsterDataVer.ToString() + ".dat")) {
+		if (File.Exists (Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "MonsterData" + MonsterDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -515,13 +515,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Application.persistentDataPath + "MonsterData" + ((MonsterDataVer + 1) % 2).ToString() + ".dat")){
+		else if(File.Exists (Path.Combine(Application.persistentDataPath, "MonsterData" + ((MonsterDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			MonsterDataVer = (MonsterDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "MonsterData" + MonsterDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -534,11 +534,11 @@ public class Save : MonoBehaviour {
 		//図鑑のロード------終わり
 
 		//女の子のロード---------
-		if (File.Exists (Application.persistentDataPath + "GirlsData" + GirlsDataVer.ToString() + ".dat")) {
+		if (File.Exists (Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "GirlsData" + GirlsDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -546,13 +546,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Application.persistentDataPath + "GirlsData" + ((GirlsDataVer + 1) % 2).ToString() + ".dat")){
+		else if(File.Exists (Path.Combine(Application.persistentDataPath, "GirlsData" + ((GirlsDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			GirlsDataVer = (GirlsDataVer + 1) % 2;
 
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "GirlsData" + GirlsDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -565,11 +565,11 @@ public class Save : MonoBehaviour {
 		//女の子のロード------終わり
 		//-------------------
 		//クエストのロード---------
-		if (File.Exists (Application.persistentDataPath + "QuestData" + QuestDataVer.ToString() + ".dat")) {
+		if (File.Exists (Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "QuestData" + QuestDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -577,13 +577,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Application.persistentDataPath + "QuestData" + ((QuestDataVer + 1) % 2).ToString() + ".dat")){
+		else if(File.Exists (Path.Combine(Application.persistentDataPath, "QuestData" + ((QuestDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			QuestDataVer = (QuestDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "QuestData" + QuestDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -596,11 +596,11 @@ public class Save : MonoBehaviour {
 		//クエストのロード------終わり
 
 		//アイテムのロード---------
-		if (File.Exists (Application.persistentDataPath + "ItemData" + ItemDataVer.ToString() + ".dat")) {
+		if (File.Exists (Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "ItemData" + ItemDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -608,13 +608,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Application.persistentDataPath + "ItemData" + ((ItemDataVer + 1) % 2).ToString() + ".dat")){
+		else if(File.Exists (Path.Combine(Application.persistentDataPath, "ItemData" + ((ItemDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			ItemDataVer = (ItemDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "ItemData" + ItemDataVer.ToString() + ".dat", FileMode.Open);
+			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			

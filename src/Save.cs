@@ -296,11 +296,12 @@ public class Save : MonoBehaviour {
 
 	/// <summary>
 	/// Stores which of the two files is current for each category. LoadData reads this before any
-	/// category file.
+	/// category file. It is written whole beside the old one, then moved over it, so a write cut
+	/// short never leaves a broken system file.
 	/// </summary>
 	public void SaveSystemData(){
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "SystemData.dat"));
+		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "SystemData.tmp"));
 
 		SystemData data = new SystemData();
 		data.sound_on = this.sound_on;
@@ -315,6 +316,7 @@ public class Save : MonoBehaviour {
 
 		bf.Serialize(file,data);
 		file.Close();
+		File.Move(Path.Combine(Application.persistentDataPath, "SystemData.tmp"), Path.Combine(Application.persistentDataPath, "SystemData.dat"), true);
 	}
 
 	//セーブ　図鑑

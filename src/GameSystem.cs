@@ -120,7 +120,7 @@ public class GameSystem : MonoBehaviour {
 	/// <summary>
 	/// stopをした時の時間を格納する変数
 	/// </summary>
-	private float stop_time;
+	private long stop_time;
 	
 	/// <summary>
 	/// 現在のバトル相手のIDを格納

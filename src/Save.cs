@@ -105,7 +105,7 @@ public class Save : MonoBehaviour {
 	public int battle_time_max;
 	public int battle_time_now;
 
-	public int battle_time_keep;
+	public long battle_time_keep;
 
 	public int battle_chara;//仲間の変動
 	public int battle_lv;

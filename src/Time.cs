@@ -12,18 +12,19 @@ public class Time : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Builds a mixed-radix stamp from the year down to hundredths of a second. Each field is read
-	/// from a separate Now call.
+	/// Builds a mixed-radix stamp from the year down to hundredths of a second, in a long since it
+	/// outgrows an int. Every field is read from the same Now.
 	/// </summary>
-	public int DateTime () {
-		int hiduke;
-		hiduke = System.DateTime.Now.Year;
-		hiduke = hiduke * 365 + System.DateTime.Now.Month;
-		hiduke = hiduke * 31 + System.DateTime.Now.Day;
-		hiduke = hiduke * 24 + System.DateTime.Now.Hour;
-		hiduke = hiduke * 60 + System.DateTime.Now.Minute;
-		hiduke = hiduke * 60 + System.DateTime.Now.Second;
-		hiduke = hiduke * 100 + Mathf.FloorToInt ((System.DateTime.Now.Millisecond/10)) % 100;
+	public long DateTime () {
+		long hiduke;
+		System.DateTime now = System.DateTime.Now;
+		hiduke = now.Year;
+		hiduke = hiduke * 365 + now.Month;
+		hiduke = hiduke * 31 + now.Day;
+		hiduke = hiduke * 24 + now.Hour;
+		hiduke = hiduke * 60 + now.Minute;
+		hiduke = hiduke * 60 + now.Second;
+		hiduke = hiduke * 100 + Mathf.FloorToInt ((now.Millisecond/10)) % 100;
 		return hiduke;
 	}
 
@@ -44,8 +45,9 @@ public class Time : MonoBehaviour {
 	/// </summary>
 	public int HourTime () {
 		int hiduke;
-		hiduke = System.DateTime.Now.Hour;
-		hiduke = hiduke * 60 + System.DateTime.Now.Minute;
+		System.DateTime now = System.DateTime.Now;
+		hiduke = now.Hour;
+		hiduke = hiduke * 60 + now.Minute;
 		return hiduke;
 	}
 
@@ -54,9 +56,10 @@ public class Time : MonoBehaviour {
 	/// </summary>
 	public int DayTime () {
 		int hiduke;
-		hiduke = System.DateTime.Now.Year;
-		hiduke = hiduke * 365 + System.DateTime.Now.Month;
-		hiduke = hiduke * 31 + System.DateTime.Now.Day;
+		System.DateTime now = System.DateTime.Now;
+		hiduke = now.Year;
+		hiduke = hiduke * 365 + now.Month;
+		hiduke = hiduke * 31 + now.Day;
 		return hiduke;
 	}
 }

@@ -146,7 +146,10 @@ public class BattleTests : Play
 		Host.Tap("SlideHelp");
 		Assert.True(Drawn("PoseBack2"));
 		Assert.True(Drawn("Bornus"));
+		long keep = Save.data.battle_time_keep = Time.data.DateTime();
+		System.Threading.Thread.Sleep(600);
 		Host.Tap("BtnAction");
 		Assert.False(Drawn("PoseBack2"));
+		Assert.InRange(Save.data.battle_time_keep - keep, 55, 99);
 	}
 }

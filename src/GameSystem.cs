@@ -673,6 +673,7 @@ public class GameSystem : MonoBehaviour {
 					UI.GetComponent<UI>().DialogView(2);
 					BGM.GetComponent<Bgm>().EventStart();
 					walk_stop = true;
+					stop_time = Time.data.DateTime();
 				}
 			}
 			//help　view の　off処理
@@ -692,6 +693,7 @@ public class GameSystem : MonoBehaviour {
 				if(UI.GetComponent<UI>().CheckNgDialog()){
 					walk_stop = false;
 					UI.GetComponent<UI>().DialogOff();
+					Save.data.battle_time_keep += Mathf.FloorToInt(Time.data.DateTime() - stop_time);
 				}
 			}
 			//bar列が変更されたのをチェックする

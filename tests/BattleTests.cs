@@ -126,8 +126,11 @@ public class BattleTests : Play
 		Host.Wait(2);
 		Host.Tap("BtnBack");
 		Assert.True(Drawn("BtnOk"));
+		long keep = Save.data.battle_time_keep = Time.data.DateTime();
+		System.Threading.Thread.Sleep(600);
 		Host.Tap("BtnNg");
 		Assert.False(Drawn("BtnOk"));
+		Assert.InRange(Save.data.battle_time_keep - keep, 55, 99);
 		Assert.Equal("battle", Mode());
 		Host.Tap("BtnBack");
 		Host.Tap("BtnOk");

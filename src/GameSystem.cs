@@ -381,6 +381,8 @@ public class GameSystem : MonoBehaviour {
 			if(quest_id != -1){
 				quest_monster = (int)QuestData[quest_id*QuestDataWide + 1];
 				if(quest_monster >=0){
+					allnum = 0;
+					clearnum = 0;
 					for(int j=0;j<10;j++){
 						monster_id = (int)QuestData[quest_id*QuestDataWide + 10 + j];
 						if(monster_id != -1){

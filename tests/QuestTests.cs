@@ -24,6 +24,7 @@ public class QuestTests : Play
 		Save.data.monster_data[1 * 2] = 1;
 		ToQuests();
 		Assert.Equal(50, (int)Save.data.quest_data[0 * 2 + 1]);
+		Assert.Equal(0, (int)Save.data.quest_data[1 * 2 + 1]);
 	}
 
 	[Fact]

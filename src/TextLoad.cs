@@ -26,8 +26,8 @@ public class TextLoad : MonoBehaviour {
 
 	/// <summary>
 	/// Integer cells are added as ints, and other cells as strings with "|" turned into a newline.
-	/// Cells starting with "/" are dropped, so one line's cells are never kept apart from the next
-	/// line's.
+	/// Cells starting with "/" and blank lines are dropped, so one line's cells are never kept apart
+	/// from the next line's.
 	/// </summary>
 	public ArrayList Load (string filename) {
 		ArrayList cont = new ArrayList();
@@ -36,6 +36,7 @@ public class TextLoad : MonoBehaviour {
 		StringReader reader = new StringReader(assetMessage.text);
 			string line;
 		while ((line = reader.ReadLine()) != null) {
+			if (line.Length == 0) continue;
 			string[] autoStr = line.Split (',');
 			// This holds only the field count of the last line read.
 			wide = autoStr.Length;
@@ -44,7 +45,7 @@ public class TextLoad : MonoBehaviour {
 				if (int.TryParse (autoStr [i], out val)) {
 					cont.Add (int.Parse (autoStr [i]));
 				} else {
-					if (autoStr[i].Substring(0,1) != "/") {
+					if (!autoStr[i].StartsWith("/")) {
 						cont.Add (StringSplit (autoStr [i]));
 					}
 				}

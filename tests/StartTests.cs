@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 public class StartTests : Play
@@ -13,5 +15,12 @@ public class StartTests : Play
 		Assert.Contains("sound BgmTittle 0.3", screen);
 		Assert.Equal(1, Save.data.sound_on);
 		Assert.Equal(1, (int)Save.data.quest_data[0]);
+
+		string table = Path.Combine(AppContext.BaseDirectory, "Resources", "Text", "BlankLine.txt");
+		File.WriteAllText(table, "5,,7\n\n8,9,10\n");
+		TextLoad load = Find("GameSystem").GetComponent<TextLoad>();
+		Assert.Equal(new object[] { 5, "", 7, 8, 9, 10 }, load.Load("BlankLine").ToArray());
+		Assert.Equal(3, load.LoadWide());
+		File.Delete(table);
 	}
 }

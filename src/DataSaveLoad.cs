@@ -20,25 +20,25 @@ public class DataSaveLoad : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Packs the clock into one int in hundredths of a second; the product grows past int range and
-	/// wraps silently, so only compare values taken the same way.
+	/// Packs the clock, read once, into one long in hundredths of a second, since the product
+	/// outgrows an int.
 	/// </summary>
-	public int DateTime(){//デバイス時間の取得
-		int out_time;
+	public long DateTime(){//デバイス時間の取得
+		long out_time;
 		System.DateTime date=System.DateTime.Now;
 		out_time=date.Year;
 		out_time*=365;
-		out_time+=System.DateTime.Now.Month;
+		out_time+=date.Month;
 		out_time*=31;
-		out_time+=System.DateTime.Now.Day;
+		out_time+=date.Day;
 		out_time*=24;
-		out_time+=System.DateTime.Now.Hour;
+		out_time+=date.Hour;
 		out_time*=60;
-		out_time+=System.DateTime.Now.Minute;
+		out_time+=date.Minute;
 		out_time*=60;
-		out_time+=System.DateTime.Now.Second;
+		out_time+=date.Second;
 		out_time*=100;
-		out_time+=Mathf.FloorToInt(System.DateTime.Now.Millisecond/10)%100;
+		out_time+=Mathf.FloorToInt(date.Millisecond/10)%100;
 		return	out_time;
 	}
 	public int WeekTime(){//デバイス時間の取得

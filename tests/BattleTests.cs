@@ -16,6 +16,15 @@ public class BattleTests : Play
 		return goal;
 	}
 
+	/// <summary>Resumes with that button after a 0.6 s pause, which must move the timer's mark by as much.</summary>
+	static void ResumeAfterAPause(string button)
+	{
+		long keep = Save.data.battle_time_keep = Time.data.DateTime();
+		System.Threading.Thread.Sleep(600);
+		Host.Tap(button);
+		Assert.InRange(Save.data.battle_time_keep - keep, 55, 99);
+	}
+
 	[Fact]
 	public void WinTheFirstQuest()
 	{
@@ -126,11 +135,8 @@ public class BattleTests : Play
 		Host.Wait(2);
 		Host.Tap("BtnBack");
 		Assert.True(Drawn("BtnOk"));
-		long keep = Save.data.battle_time_keep = Time.data.DateTime();
-		System.Threading.Thread.Sleep(600);
-		Host.Tap("BtnNg");
+		ResumeAfterAPause("BtnNg");
 		Assert.False(Drawn("BtnOk"));
-		Assert.InRange(Save.data.battle_time_keep - keep, 55, 99);
 		Assert.Equal("battle", Mode());
 		Host.Tap("BtnBack");
 		Host.Tap("BtnOk");
@@ -149,10 +155,7 @@ public class BattleTests : Play
 		Host.Tap("SlideHelp");
 		Assert.True(Drawn("PoseBack2"));
 		Assert.True(Drawn("Bornus"));
-		long keep = Save.data.battle_time_keep = Time.data.DateTime();
-		System.Threading.Thread.Sleep(600);
-		Host.Tap("BtnAction");
+		ResumeAfterAPause("BtnAction");
 		Assert.False(Drawn("PoseBack2"));
-		Assert.InRange(Save.data.battle_time_keep - keep, 55, 99);
 	}
 }

@@ -38,7 +38,7 @@ public class DataSaveLoad : MonoBehaviour {
 		out_time*=60;
 		out_time+=date.Second;
 		out_time*=100;
-		out_time+=Mathf.FloorToInt(date.Millisecond/10)%100;
+		out_time+=date.Millisecond/10%100;
 		return	out_time;
 	}
 	public int WeekTime(){//デバイス時間の取得

@@ -426,10 +426,10 @@ public class GameSystem : MonoBehaviour {
 			// A map whose total is zero keeps its previous value instead of being written back to
 			// zero.
 			if(quest_clear != 0){
-				// quest_clear / quest_num is integer division before FloorToInt, so three quests
+				// quest_clear / quest_num is integer division, so three quests
 				// at 100, 100 and 50 give 250 / 3 = 83. Quests below state 2 count in quest_num
 				// but add nothing, which pulls the average down.
-				Save.data.map_data[i*Save.data.map_data_wide] = Mathf.FloorToInt(quest_clear / quest_num);
+				Save.data.map_data[i*Save.data.map_data_wide] = quest_clear / quest_num;
 			}
 		}
 	}
@@ -487,7 +487,7 @@ public class GameSystem : MonoBehaviour {
 			if(Field.GetComponent<Field>().CheckDamege()){
 				Save.data.enemy_HPnow -= (UI.GetComponent<UI>().BornusZokuseiATK()) + Save.data.bornus_ATK;
 				//コイン獲得の限界ラインを決める、限界ラインは敵を倒した時の1/10＋α
-				int coin_limit = Mathf.FloorToInt(Save.data.battle_get + Mathf.FloorToInt(Save.data.bornus_GET / 10f));
+				int coin_limit = Save.data.battle_get + Mathf.FloorToInt(Save.data.bornus_GET / 10f);
 				if(Save.data.enemy_money > (coin_limit)){
 					Field.GetComponent<Field>().GetCoin(coin_limit,0);
 					//相性ボーナス値
@@ -670,7 +670,7 @@ public class GameSystem : MonoBehaviour {
 					BGM.GetComponent<Bgm>().EventEnd();
 					// The paused span is added to battle_time_keep so time spent paused does not
 					// count against the battle timer.
-					Save.data.battle_time_keep += Mathf.FloorToInt(Time.data.DateTime() - stop_time);
+					Save.data.battle_time_keep += Time.data.DateTime() - stop_time;
 				}else{
 					UI.GetComponent<UI>().DialogView(2);
 					BGM.GetComponent<Bgm>().EventStart();
@@ -695,7 +695,7 @@ public class GameSystem : MonoBehaviour {
 				if(UI.GetComponent<UI>().CheckNgDialog()){
 					walk_stop = false;
 					UI.GetComponent<UI>().DialogOff();
-					Save.data.battle_time_keep += Mathf.FloorToInt(Time.data.DateTime() - stop_time);
+					Save.data.battle_time_keep += Time.data.DateTime() - stop_time;
 				}
 			}
 			//bar列が変更されたのをチェックする
@@ -717,7 +717,7 @@ public class GameSystem : MonoBehaviour {
 				walk_stop = false;
 				UI.GetComponent<UI>().Pose2view(false);
 				BGM.GetComponent<Bgm>().EventEnd();
-				Save.data.battle_time_keep += Mathf.FloorToInt(Time.data.DateTime() - stop_time);
+				Save.data.battle_time_keep += Time.data.DateTime() - stop_time;
 			}
 		}
 	}
@@ -786,18 +786,18 @@ public class GameSystem : MonoBehaviour {
 			// multiplier 2.
 			int lv_k = (1 + (int)MonsterData[MonsterDataWide*i + 2] % 3);
 			int temp_lv = (int)Save.data.monster_data[Save.data.monster_data_wide * i];
-			if(Mathf.FloorToInt((float)((int)MonsterData[MonsterDataWide*i + 2] / 3)) == 0){
+			if((int)MonsterData[MonsterDataWide*i + 2] / 3 == 0){
 				// A monster gives nothing below evo_lv; at or above it the bonus is multiplier * 5
 				// * (1 + lv - evo_lv), so multiplier 2 at evo_lv + 2 gives 2 * 5 * 3 = 30.
 				bornus_atack += lv_k * 5 * ((temp_lv < Save.data.evo_lv) ? 0 : 1 + temp_lv - Save.data.evo_lv);
 			}
-			if(Mathf.FloorToInt((float)((int)MonsterData[MonsterDataWide*i + 2] / 3)) == 1){
+			if((int)MonsterData[MonsterDataWide*i + 2] / 3 == 1){
 				bornus_luck += lv_k * 5 * ((temp_lv < Save.data.evo_lv) ? 0 : 1 + temp_lv - Save.data.evo_lv);
 			}
-			if(Mathf.FloorToInt((float)((int)MonsterData[MonsterDataWide*i + 2] / 3)) == 2){
+			if((int)MonsterData[MonsterDataWide*i + 2] / 3 == 2){
 				bornus_speed += lv_k * 5 * ((temp_lv < Save.data.evo_lv) ? 0 : 1 + temp_lv - Save.data.evo_lv);
 			}
-			if(Mathf.FloorToInt((float)((int)MonsterData[MonsterDataWide*i + 2] / 3)) == 3){
+			if((int)MonsterData[MonsterDataWide*i + 2] / 3 == 3){
 				bornus_get += lv_k * 5 * ((temp_lv < Save.data.evo_lv) ? 0 : 1 + temp_lv - Save.data.evo_lv);
 			}
 		}
@@ -935,8 +935,8 @@ public class GameSystem : MonoBehaviour {
 				}
 				// The quest's progress shows half the heart value, floored, and is written only
 				// when it changed.
-				if((int)Save.data.quest_data[UI.GetComponent<UI>().GetQuestData(8) * Save.data.quest_data_wide + 1] != Mathf.FloorToInt((float)(Save.data.enemy_heart / 2f))){
-					Save.data.quest_data[UI.GetComponent<UI>().GetQuestData(8) * Save.data.quest_data_wide + 1] = Mathf.FloorToInt((float)(Save.data.enemy_heart / 2f));
+				if((int)Save.data.quest_data[UI.GetComponent<UI>().GetQuestData(8) * Save.data.quest_data_wide + 1] != Mathf.FloorToInt(Save.data.enemy_heart / 2f)){
+					Save.data.quest_data[UI.GetComponent<UI>().GetQuestData(8) * Save.data.quest_data_wide + 1] = Mathf.FloorToInt(Save.data.enemy_heart / 2f);
 					quest_add = true;
 				}
 				SaveAll();
@@ -1173,7 +1173,7 @@ public class GameSystem : MonoBehaviour {
 				}
 				// The shop quest progress runs from 10 to 100: 3 of 6 items gives 10 + 270 / 6 =
 				// 55. An all -1 row leaves tempsum at 0 and the integer division throws.
-				Save.data.quest_data[UI.GetComponent<UI>().GetQuestData(8) * Save.data.quest_data_wide + 1] = 10 + Mathf.FloorToInt((float)(tempget*90 / tempsum));
+				Save.data.quest_data[UI.GetComponent<UI>().GetQuestData(8) * Save.data.quest_data_wide + 1] = 10 + tempget*90 / tempsum;
 				quest_add = true;
 				ModeChange("quest");
 				SaveAll();

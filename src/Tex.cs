@@ -123,9 +123,9 @@ public class Tex : MonoBehaviour {
 		}
 		if (right_turn) {
 			// The V offset is negated because later rows lie further down the sheet.
-			offs = new Vector2 (n_x / size * (num % length), (-1) * (n_y / size) * (Mathf.FloorToInt (num / length)-minus));
+			offs = new Vector2 (n_x / size * (num % length), (-1) * (n_y / size) * (num / length-minus));
 		} else {
-			offs = new Vector2 (n_x / size * Mathf.FloorToInt (num / length), (-1) * (n_y / size) * (num % length));
+			offs = new Vector2 (n_x / size * (num / length), (-1) * (n_y / size) * (num % length));
 		}
 	
 		GetComponent<Renderer> ().material.SetTextureOffset ("_MainTex", offs);
@@ -134,9 +134,9 @@ public class Tex : MonoBehaviour {
 	private void TexSetAdd (int num, bool right_turn, int n_x, int n_y, int length, float add) {
 		Vector2 offs;
 		if (right_turn) {
-			offs = new Vector2 (add + n_x / size * (num % length), (-1) * (n_y / size) * Mathf.FloorToInt (num / length));
+			offs = new Vector2 (add + n_x / size * (num % length), (-1) * (n_y / size) * (num / length));
 		} else {
-			offs = new Vector2 (add + n_x / size * Mathf.FloorToInt (num / length), (-1) * (n_y / size) * (num % length));
+			offs = new Vector2 (add + n_x / size * (num / length), (-1) * (n_y / size) * (num % length));
 		}
 	
 		GetComponent<Renderer> ().material.SetTextureOffset ("_MainTex", offs);

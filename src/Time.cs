@@ -24,7 +24,7 @@ public class Time : MonoBehaviour {
 		hiduke = hiduke * 24 + now.Hour;
 		hiduke = hiduke * 60 + now.Minute;
 		hiduke = hiduke * 60 + now.Second;
-		hiduke = hiduke * 100 + Mathf.FloorToInt ((now.Millisecond/10)) % 100;
+		hiduke = hiduke * 100 + now.Millisecond/10 % 100;
 		return hiduke;
 	}
 

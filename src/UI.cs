@@ -171,10 +171,10 @@ public class UI : MonoBehaviour {
 	public void Make () {
 		for (int i = 0; i < view_num; i++) {
 
-			Obj = (GameObject)Instantiate (CharaIconPfab);
+			Obj = Instantiate (CharaIconPfab);
 
 			Obj.transform.parent = SlideBase.transform;
-			Obj.transform.localPosition = new Vector3 ((float)i * interval, i % 2 * 2.8f, 0);
+			Obj.transform.localPosition = new Vector3 (i * interval, i % 2 * 2.8f, 0);
 			Obj.transform.localEulerAngles = new Vector3 (0, 180f, 0);
 			Obj.GetComponent<CharaIcon> ().LineView (i % 2 + 1);
 			IconPack.Add((Obj));
@@ -299,14 +299,14 @@ public class UI : MonoBehaviour {
 		// Fraction of the way from this level's threshold to the next, clamped to 0..1; the exp is
 		// bumped by one first. Example: lv 2, exp 9 gives (10-9.6)/(32.4-9.6), about 0.018. A NaN
 		// rate fails the >=0 test and returns 0.
-		float rate = ((float)exp-MaxExp(lv))/(MaxExp(lv+1)-MaxExp(lv));
+		float rate = (exp-MaxExp(lv))/(MaxExp(lv+1)-MaxExp(lv));
 		return !(rate>=0)?0:((rate<1)?rate:1);
 	}
 
 	public float MaxExp(int lv){
 		// Cumulative exp needed to reach a level is 1.2 * lv^3, so lv 1 needs 1.2, lv 2 needs 9.6
 		// and lv 3 needs 32.4.
-		return Mathf.Pow ((float)lv, 3) * 1.2f;
+		return Mathf.Pow (lv, 3) * 1.2f;
 	}
 
 	public void CheckLVUP(){
@@ -814,9 +814,9 @@ public class UI : MonoBehaviour {
 		// Short lists (9 rows or fewer) page in groups of 9 and cannot be dragged. Longer lists
 		// page in groups of 8. The -2 matches the starting scroll offset.
 		if (ListData.Count / ListDataWide <= 9) {
-			scroll = -2+(Mathf.FloorToInt(search_target_id/9))*9;
+			scroll = -2+(search_target_id/9)*9;
 		} else {
-			scroll = -2+(Mathf.FloorToInt(search_target_id/8))*8;
+			scroll = -2+(search_target_id/8)*8;
 		}
 		SlideBase.transform.localPosition=new Vector3(left_pos, -5.91f, 17.03f);
 	}
@@ -1212,7 +1212,7 @@ public class UI : MonoBehaviour {
 		// The slide is recycled in steps of two icons, one column, keeping the base near left_pos
 		// while scroll moves. At the end of the list it is clamped instead.
 		if (pos_check.x < interval * -2 + left_pos) {
-			if(scroll < Mathf.FloorToInt ((ListData.Count / ListDataWide))-view_num*5/6){
+			if(scroll < ListData.Count / ListDataWide - view_num*5/6){
 				SlideBase.transform.localPosition += new Vector3(interval * 2, 0,0);
 				pos += new Vector3(interval * 2, 0,0);
 				scroll += 2;

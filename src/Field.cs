@@ -444,7 +444,6 @@ public class Field : MonoBehaviour {
 	if(PlayerBreak.GetComponent<Renderer>().enabled){
 	// Grows from 50 to 110 in steps of 10, six frames, then hides.
 	if(break_anime<110){
-	float rate=UI.GetComponent<UI>().BornusZokuseiRate();
 	PlayerBreak.transform.localScale=new Vector3(break_scale*break_anime/100,break_scale*break_anime/100,break_scale*break_anime/100);
 	break_anime+=10;
 	}else{

@@ -177,7 +177,7 @@ public class UI : MonoBehaviour {
 			Obj.transform.localPosition = new Vector3 (i * interval, i % 2 * 2.8f, 0);
 			Obj.transform.localEulerAngles = new Vector3 (0, 180f, 0);
 			Obj.GetComponent<CharaIcon> ().LineView (i % 2 + 1);
-			IconPack.Add((Obj));
+			IconPack.Add(Obj);
 		}
 		PlayerIcon.GetComponent<CharaIcon> ().SetIcon (25, 0, 10,0,-1,0,false);
 		EnemyIcon.GetComponent<CharaIcon> ().SetIcon (26, 0, 10,0,-1,0,false);
@@ -984,7 +984,7 @@ public class UI : MonoBehaviour {
 		if (mode == "touch") {
 			love_anime++;
 
-				LoveBack.transform.localScale = new Vector3 (4+Mathf.Sin (love_anime/3.1415926535f/10f)/5f, 4+Mathf.Sin (love_anime/3.1415926535f/10f)/5f, 1);
+				LoveBack.transform.localScale = new Vector3 (4+Mathf.Sin (love_anime/Mathf.PI/10f)/5f, 4+Mathf.Sin (love_anime/Mathf.PI/10f)/5f, 1);
 		}
 	}
 

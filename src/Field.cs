@@ -151,13 +151,13 @@ public class Field : MonoBehaviour {
 	for(int j=0;j<FieldObj.Count/2;j++){
 	// Two map indices per quest value: ground then side; a quest value of 8 or more runs past the
 	// table.
-	int[]konkon={
+	int[]field_map={
 	0,0,5,1,3,2,0,3,4,4,5,5,6,4,7,7
 	};
 	Obj=(GameObject)FieldObj[j*2];
-	Obj.GetComponent<Tex>().Map(konkon[UI.GetComponent<UI>().GetQuestData(1)*2]);
+	Obj.GetComponent<Tex>().Map(field_map[UI.GetComponent<UI>().GetQuestData(1)*2]);
 	Obj=(GameObject)FieldObj[j*2+1];
-	Obj.GetComponent<Tex>().Map(konkon[UI.GetComponent<UI>().GetQuestData(1)*2+1]);
+	Obj.GetComponent<Tex>().Map(field_map[UI.GetComponent<UI>().GetQuestData(1)*2+1]);
 	}
 	}
 	public void Walk(bool frag,bool stop) {

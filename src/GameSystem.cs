@@ -808,14 +808,14 @@ public class GameSystem : MonoBehaviour {
 		
 		// Each of the eight attribute levels starts at 10, and every owned item of that attribute
 		// adds 5, 15 or 30.
+		int normal_lv = 10;
 		int fire_lv = 10;
-		int not_lv = 10;
-		int mei_lv = 10;
-		int ou_lv = 10;
-		int tetu_lv = 10;
-		int yami_lv = 10;
-		int mizu_lv = 10;
-		int doku_lv = 10;
+		int leaf_lv = 10;
+		int water_lv = 10;
+		int electr_lv = 10;
+		int ground_lv = 10;
+		int fight_lv = 10;
+		int fly_lv = 10;
 		for(int i=0;i<Save.data.item_data_num;i++){
 			//アイテムの属性を確認
 			int tempbuff_id = (int)ItemData[ItemDataWide*i + 1];
@@ -826,38 +826,38 @@ public class GameSystem : MonoBehaviour {
 			//アイテムの上下から加算量を区切る
 			int[] recover_lv = new int[]{5,15,30}; 
 			if(tempbuff_id == 0 && tempbuff_item >= 1){
-				fire_lv += recover_lv[tempbuff_power];
+				normal_lv += recover_lv[tempbuff_power];
 			}
 			if(tempbuff_id == 1 && tempbuff_item >= 1){
-				not_lv += recover_lv[tempbuff_power];
+				fire_lv += recover_lv[tempbuff_power];
 			}
 			if(tempbuff_id == 2 && tempbuff_item >= 1){
-				mei_lv += recover_lv[tempbuff_power];
+				leaf_lv += recover_lv[tempbuff_power];
 			}
 			if(tempbuff_id == 3 && tempbuff_item >= 1){
-				ou_lv += recover_lv[tempbuff_power];
+				water_lv += recover_lv[tempbuff_power];
 			}
 			if(tempbuff_id == 4 && tempbuff_item >= 1){
-				tetu_lv += recover_lv[tempbuff_power];
+				electr_lv += recover_lv[tempbuff_power];
 			}
 			if(tempbuff_id == 5 && tempbuff_item >= 1){
-				yami_lv += recover_lv[tempbuff_power];	
+				ground_lv += recover_lv[tempbuff_power];	
 			}
 			if(tempbuff_id == 6 && tempbuff_item >= 1){
-				mizu_lv += recover_lv[tempbuff_power];
+				fight_lv += recover_lv[tempbuff_power];
 			}
 			if(tempbuff_id == 7 && tempbuff_item >= 1){
-				doku_lv += recover_lv[tempbuff_power];
+				fly_lv += recover_lv[tempbuff_power];
 			}
 		}
-		Save.data.zokusei_lv[0] = fire_lv;
-		Save.data.zokusei_lv[1] = not_lv;
-		Save.data.zokusei_lv[2] = mei_lv;
-		Save.data.zokusei_lv[3] = ou_lv;
-		Save.data.zokusei_lv[4] = tetu_lv;
-		Save.data.zokusei_lv[5] = yami_lv;
-		Save.data.zokusei_lv[6] = mizu_lv;
-		Save.data.zokusei_lv[7] = doku_lv;
+		Save.data.zokusei_lv[0] = normal_lv;
+		Save.data.zokusei_lv[1] = fire_lv;
+		Save.data.zokusei_lv[2] = leaf_lv;
+		Save.data.zokusei_lv[3] = water_lv;
+		Save.data.zokusei_lv[4] = electr_lv;
+		Save.data.zokusei_lv[5] = ground_lv;
+		Save.data.zokusei_lv[6] = fight_lv;
+		Save.data.zokusei_lv[7] = fly_lv;
 		UI.GetComponent<UI>().LVDataViewSet();
 	}
 	
@@ -955,14 +955,14 @@ public class GameSystem : MonoBehaviour {
 	void TouchStart(){
 		Field.GetComponent<Field>().StartTouch();
 		ModeChange("touch");
-		int day_dog = Time.data.DayTime() - (int)Save.data.girls_data[Save.data.girls_data_wide*Save.data.enemy_girl_id + 1];
+		int day_pass = Time.data.DayTime() - (int)Save.data.girls_data[Save.data.girls_data_wide*Save.data.enemy_girl_id + 1];
 		Save.data.enemy_money = (int)Save.data.girls_data[Save.data.girls_data_wide*Save.data.enemy_girl_id + 2];
 		player_add = true;
-		if(day_dog > 0){
+		if(day_pass > 0){
 			// Income per missed day is 100 * (heart + 1) for a heart up to 100 and 100 * (heart +
 			// 150) above it, with at most 7 days counted; for example heart 20 after 3 days gives
 			// 100 * 21 * 3 = 6300.
-			Save.data.enemy_money += 100 * (Save.data.enemy_heart + ((Save.data.enemy_heart <= 100) ? 1 : 150)) * ((day_dog <= 7) ? day_dog : 7);
+			Save.data.enemy_money += 100 * (Save.data.enemy_heart + ((Save.data.enemy_heart <= 100) ? 1 : 150)) * ((day_pass <= 7) ? day_pass : 7);
 			player_add = true;
 			UI.GetComponent<UI>().LoveTextView(0);
 		}else{

@@ -30,11 +30,7 @@ public class QuestTests : Play
 	[Fact]
 	public void EachKindStartsByItsRule()
 	{
-		for (int quest = 2; quest <= 5; quest++) Save.data.quest_data[quest * 2] = 1;
-		ToQuests();
-		Pick(5);
-		Host.Wait(1);
-		Host.Tap("BtnAction");
+		StartQuest(5, 5);
 		Assert.Equal("quest", Mode());
 		Save.data.item_data[0] = 1;
 		Host.Wait(1);
@@ -45,12 +41,8 @@ public class QuestTests : Play
 	[Fact]
 	public void AffectionNeedsATenthOfTheHeart()
 	{
-		Save.data.quest_data[3 * 2] = 1;
 		Save.data.girls_data[0] = 19;
-		ToQuests();
-		Pick(3);
-		Host.Wait(1);
-		Host.Tap("BtnAction");
+		StartQuest(3, 3);
 		Assert.Equal("quest", Mode());
 		Save.data.girls_data[0] = 20;
 		Host.Wait(1);
@@ -62,11 +54,7 @@ public class QuestTests : Play
 	public void StoryAndShopStartByTheirKind()
 	{
 		Save.data.quest_data[2 * 2] = 1;
-		Save.data.quest_data[4 * 2] = 1;
-		ToQuests();
-		Pick(4);
-		Host.Wait(1);
-		Host.Tap("BtnAction");
+		StartQuest(4, 4);
 		Assert.Equal("shop", Mode());
 		Host.Tap("BtnBack");
 		Host.Wait(30);

@@ -214,11 +214,14 @@ public class Save : MonoBehaviour {
 	}
 
 	void FileDelete(string name){
-		// Paths are the name inside persistentDataPath (Path.Combine), exactly as save and load
-		// build them. All three must keep matching.
-		if (File.Exists(Path.Combine(Application.persistentDataPath, name))){
-			File.Delete(Path.Combine(Application.persistentDataPath, name));
+		if (File.Exists(FilePath(name))){
+			File.Delete(FilePath(name));
 		}
+	}
+
+	// Save, load and delete all find a file by its name inside persistentDataPath.
+	string FilePath(string name){
+		return Path.Combine(Application.persistentDataPath, name);
 	}
 
 	//セーブ　プレイヤー
@@ -277,7 +280,7 @@ public class Save : MonoBehaviour {
 		PlayerDataVer = (PlayerDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"));
+		FileStream file  = File.Create(FilePath("PlayerData" + PlayerDataVer.ToString() + ".dat"));
 
 		PlayerData data = new PlayerData();
 		data.money = this.money;
@@ -301,7 +304,7 @@ public class Save : MonoBehaviour {
 	/// </summary>
 	public void SaveSystemData(){
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "SystemData.tmp"));
+		FileStream file  = File.Create(FilePath("SystemData.tmp"));
 
 		SystemData data = new SystemData();
 		data.sound_on = this.sound_on;
@@ -316,7 +319,7 @@ public class Save : MonoBehaviour {
 
 		bf.Serialize(file,data);
 		file.Close();
-		File.Move(Path.Combine(Application.persistentDataPath, "SystemData.tmp"), Path.Combine(Application.persistentDataPath, "SystemData.dat"), true);
+		File.Move(FilePath("SystemData.tmp"), FilePath("SystemData.dat"), true);
 	}
 
 	//セーブ　図鑑
@@ -341,7 +344,7 @@ public class Save : MonoBehaviour {
 		MonsterDataVer = (MonsterDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"));
+		FileStream file  = File.Create(FilePath("MonsterData" + MonsterDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,monster_data);
 		file.Close();
@@ -370,7 +373,7 @@ public class Save : MonoBehaviour {
 		GirlsDataVer = (GirlsDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"));
+		FileStream file  = File.Create(FilePath("GirlsData" + GirlsDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,girls_data);
 		file.Close();
@@ -400,7 +403,7 @@ public class Save : MonoBehaviour {
 		QuestDataVer = (QuestDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"));
+		FileStream file  = File.Create(FilePath("QuestData" + QuestDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,quest_data);
 		file.Close();
@@ -423,7 +426,7 @@ public class Save : MonoBehaviour {
 		ItemDataVer = (ItemDataVer + 1) % 2;
 		
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream file  = File.Create(Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"));
+		FileStream file  = File.Create(FilePath("ItemData" + ItemDataVer.ToString() + ".dat"));
 
 		bf.Serialize(file,item_data);
 		file.Close();
@@ -440,11 +443,11 @@ public class Save : MonoBehaviour {
 		//データがあるかどうか、バージョンは何か、データを取得する
 		
 		//システムのロード---------
-		if (File.Exists(Path.Combine(Application.persistentDataPath, "SystemData.dat"))){
+		if (File.Exists(FilePath("SystemData.dat"))){
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open(Path.Combine(Application.persistentDataPath, "SystemData.dat"), FileMode.Open);
+			FileStream file = File.Open(FilePath("SystemData.dat"), FileMode.Open);
 
 			SystemData data = (SystemData)bf.Deserialize(file);
 			file.Close();
@@ -466,11 +469,11 @@ public class Save : MonoBehaviour {
 		}
 		//--
 		//プレイヤーのロード---------
-		if (File.Exists (Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"))) {
+		if (File.Exists (FilePath("PlayerData" + PlayerDataVer.ToString() + ".dat"))) {
 
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("PlayerData" + PlayerDataVer.ToString() + ".dat"), FileMode.Open);
 			PlayerData data = (PlayerData)bf.Deserialize(file);
 			file.Close();
 			
@@ -483,14 +486,14 @@ public class Save : MonoBehaviour {
 			DefultPlayerData();
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Path.Combine(Application.persistentDataPath, "PlayerData" + ((PlayerDataVer + 1) % 2).ToString() + ".dat"))){
+		else if(File.Exists (FilePath("PlayerData" + ((PlayerDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			// Adopts the other index so the next save flips away from the file just read.
 			PlayerDataVer = (PlayerDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "PlayerData" + PlayerDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("PlayerData" + PlayerDataVer.ToString() + ".dat"), FileMode.Open);
 			PlayerData data = (PlayerData)bf.Deserialize(file);
 			file.Close();
 			
@@ -505,11 +508,11 @@ public class Save : MonoBehaviour {
 		}
 
 		//図鑑のロード---------
-		if (File.Exists (Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"))) {
+		if (File.Exists (FilePath("MonsterData" + MonsterDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("MonsterData" + MonsterDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -517,13 +520,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Path.Combine(Application.persistentDataPath, "MonsterData" + ((MonsterDataVer + 1) % 2).ToString() + ".dat"))){
+		else if(File.Exists (FilePath("MonsterData" + ((MonsterDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			MonsterDataVer = (MonsterDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "MonsterData" + MonsterDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("MonsterData" + MonsterDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -536,11 +539,11 @@ public class Save : MonoBehaviour {
 		//図鑑のロード------終わり
 
 		//女の子のロード---------
-		if (File.Exists (Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"))) {
+		if (File.Exists (FilePath("GirlsData" + GirlsDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("GirlsData" + GirlsDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -548,13 +551,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Path.Combine(Application.persistentDataPath, "GirlsData" + ((GirlsDataVer + 1) % 2).ToString() + ".dat"))){
+		else if(File.Exists (FilePath("GirlsData" + ((GirlsDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			GirlsDataVer = (GirlsDataVer + 1) % 2;
 
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "GirlsData" + GirlsDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("GirlsData" + GirlsDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -567,11 +570,11 @@ public class Save : MonoBehaviour {
 		//女の子のロード------終わり
 		//-------------------
 		//クエストのロード---------
-		if (File.Exists (Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"))) {
+		if (File.Exists (FilePath("QuestData" + QuestDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("QuestData" + QuestDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -579,13 +582,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Path.Combine(Application.persistentDataPath, "QuestData" + ((QuestDataVer + 1) % 2).ToString() + ".dat"))){
+		else if(File.Exists (FilePath("QuestData" + ((QuestDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			QuestDataVer = (QuestDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "QuestData" + QuestDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("QuestData" + QuestDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -598,11 +601,11 @@ public class Save : MonoBehaviour {
 		//クエストのロード------終わり
 
 		//アイテムのロード---------
-		if (File.Exists (Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"))) {
+		if (File.Exists (FilePath("ItemData" + ItemDataVer.ToString() + ".dat"))) {
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("ItemData" + ItemDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			
@@ -610,13 +613,13 @@ public class Save : MonoBehaviour {
 			
 		}
 		//別のバージョンでもいいからとにかく何かあったら
-		else if(File.Exists (Path.Combine(Application.persistentDataPath, "ItemData" + ((ItemDataVer + 1) % 2).ToString() + ".dat"))){
+		else if(File.Exists (FilePath("ItemData" + ((ItemDataVer + 1) % 2).ToString() + ".dat"))){
 			
 			ItemDataVer = (ItemDataVer + 1) % 2;
 			
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			FileStream file = File.Open (Path.Combine(Application.persistentDataPath, "ItemData" + ItemDataVer.ToString() + ".dat"), FileMode.Open);
+			FileStream file = File.Open (FilePath("ItemData" + ItemDataVer.ToString() + ".dat"), FileMode.Open);
 			ArrayList data = (ArrayList)bf.Deserialize(file);
 			file.Close();
 			

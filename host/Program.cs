@@ -20,7 +20,7 @@ public static class Host
 	public static void Start(string saveFolder)
 	{
 		Directory.CreateDirectory(saveFolder);
-		Application.persistentDataPath = Path.GetFullPath(saveFolder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+		Application.persistentDataPath = Path.GetFullPath(saveFolder).TrimEnd(Path.DirectorySeparatorChar);
 		Engine.QuitRequested = false;
 		Engine.SceneBuilder = Scene.Build;
 		Engine.LoadScene();

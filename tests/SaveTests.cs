@@ -59,8 +59,6 @@ public class SaveTests : Play
 		Host.Wait(1);
 		Assert.Equal(0, Save.data.money);
 
-		// The engine gives the folder without a separator at its end.
-		UnityEngine.Application.persistentDataPath = folder;
 		Save.data.SaveSystemData();
 		Assert.True(File.Exists(folder + "/SystemData.dat"));
 		Save.data.ResetData();

@@ -30,8 +30,8 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate = -1;
 		public static string version = "1.0";
-		/// <summary>The save folder, ending with a separator.</summary>
-		public static string persistentDataPath = "save" + Path.DirectorySeparatorChar;
+		/// <summary>The save folder, without a separator at its end, as the engine gives it.</summary>
+		public static string persistentDataPath = "save";
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static void LoadLevel(string name) { Engine.reload = true; }
 		public static void OpenURL(string url) { Console.WriteLine("open URL: " + url); }
@@ -46,7 +46,7 @@ namespace UnityEngine
 	/// <summary>Kept in a file in persistentDataPath, a key=value a line.</summary>
 	public static class PlayerPrefs
 	{
-		static string File_ { get { return Application.persistentDataPath + "PlayerPrefs.txt"; } }
+		static string File_ { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		static Dictionary<string, int> Read()
 		{

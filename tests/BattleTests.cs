@@ -77,11 +77,11 @@ public class BattleTests : Play
 		Assert.Equal(206, ui.BornusZokuseiATK());
 		field.Break();
 		Assert.True(Playing("SEdamage"));
-		Vector2 strong = Find("PlayerBreak").GetComponent<Renderer>().material.GetTextureOffset("_MainTex");
+		Vector2 strong = Frame("PlayerBreak");
 		Save.data.bornus_zokusei = 8;
 		field.Break();
 		Assert.True(Playing("SEmiss"));
-		Assert.NotEqual(strong, Find("PlayerBreak").GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
+		Assert.NotEqual(strong, Frame("PlayerBreak"));
 	}
 
 	[Fact]

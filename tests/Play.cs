@@ -22,6 +22,7 @@ public abstract class Play : IDisposable
 
 	protected static GameObject Find(string name, int n = 0) { return Host.Find(name, n); }
 	protected static bool Drawn(string name, int n = 0) { return Find(name, n).GetComponent<Renderer>().enabled; }
+	protected static Vector2 Frame(string name) { return Find(name).GetComponent<Renderer>().material.GetTextureOffset("_MainTex"); }
 	protected static string Text(string name) { return Find(name).GetComponent<TextMesh>().text; }
 	protected static bool Playing(string sound) { return Find(sound).GetComponent<AudioSource>().isPlaying; }
 	protected static string Mode() { return (string)typeof(GameSystem).GetField("mode", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find("GameSystem").GetComponent<GameSystem>()); }

@@ -3,8 +3,6 @@ using Xunit;
 
 public class StoryShopTouchTests : Play
 {
-	static Vector2 Frame(string name) { return Find(name).GetComponent<Renderer>().material.GetTextureOffset("_MainTex"); }
-
 	[Fact]
 	public void StoryPagesThenTheSpecialOpeningAndBackToTheMap()
 	{

@@ -159,18 +159,10 @@ public static class Scene
 	static void Wire()
 	{
 		foreach (GameObject go in all)
-			foreach (MonoBehaviour mb in Components(go))
+			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 				foreach (FieldInfo f in mb.GetType().GetFields())
 					if (f.FieldType == typeof(GameObject) && f.GetValue(mb) == null)
 						f.SetValue(mb, Below(go.transform, f.Name) ?? named[f.Name]);
-	}
-
-	static IEnumerable<MonoBehaviour> Components(GameObject go)
-	{
-		foreach (Type t in new[] { typeof(GameSystem), typeof(UI), typeof(Field), typeof(Bgm), typeof(SE), typeof(Map), typeof(LVData), typeof(Dialog), typeof(help), typeof(Window), typeof(Fukidashi), typeof(CharaIcon) }) {
-			MonoBehaviour mb = (MonoBehaviour)typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(t).Invoke(go, null);
-			if (mb != null) yield return mb;
-		}
 	}
 
 	static GameObject Below(Transform t, string name)

@@ -49,6 +49,13 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>() where T : class
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in components) if (c is T t) found.Add(t);
+			return found.ToArray();
+		}
+
 		public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)

@@ -8,7 +8,8 @@ public class ComponentTests : Play
 	public void CharaShowsOneCharacterThroughItsClips()
 	{
 		Chara chara = new GameObject("Chara").AddComponent<Chara>();
-		foreach (string name in new[] { "ToukoPfab", "FuuroPfab", "KaganyanPfab", "KamitsurePfab", "MeiPfab" }) {
+		string[] names = { "ToukoPfab", "FuuroPfab", "KaganyanPfab", "KamitsurePfab", "MeiPfab" };
+		foreach (string name in names) {
 			GameObject model = Engine.MakePrefab(new GameObject(name));
 			model.AddComponent<Animation>();
 			new GameObject("U_Char").AddComponent<Renderer>().transform.parent = model.transform;
@@ -17,7 +18,7 @@ public class ComponentTests : Play
 		chara.Make();
 		Transform[] models = new Transform[5];
 		for (int i = 0; i < 5; i++) {
-			models[i] = chara.transform.Find(new[] { "ToukoPfab", "FuuroPfab", "KaganyanPfab", "KamitsurePfab", "MeiPfab" }[i] + "(Clone)");
+			models[i] = chara.transform.Find(names[i] + "(Clone)");
 			Assert.False(models[i].Find("U_Char").GetComponent<Renderer>().enabled);
 		}
 		Animation anim = models[2].GetComponent<Animation>();

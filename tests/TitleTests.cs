@@ -23,12 +23,12 @@ public class TitleTests : Play
 	[Fact]
 	public void HelpButtonFlipsHelpAndItsFrame()
 	{
-		Vector2 on = Find("BtnHelp").GetComponent<Renderer>().material.GetTextureOffset("_MainTex");
+		Vector2 on = Frame("BtnHelp");
 		Host.Tap("BtnHelp");
 		Assert.Equal(0, Save.data.help_on);
 		Assert.True(File.Exists(folder + "/SystemData.dat"));
 		Host.Wait(1);
-		Assert.NotEqual(on, Find("BtnHelp").GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
+		Assert.NotEqual(on, Frame("BtnHelp"));
 	}
 
 	[Fact]
